@@ -488,7 +488,7 @@ public class GameController : MonoBehaviour {
 
 			if (mission == MissionController.Missions.Mission_1) {
 			} else if (mission == MissionController.Missions.Mission_2) {
-				if (playerController.CurrentCharacter.GetCharacter() == CharacterController.Character.Savitri) {
+				if (playerController.CurrentCharacter.GetCharacter() == CharacterController.Character.Mani) {
 					gameOverMenu.SetLooser(true);
 				} else {
 					gameOverMenu.SetLooser(false);
@@ -1306,7 +1306,7 @@ public class GameController : MonoBehaviour {
 		missionController.PlayerTravelTime(false);
 		
 		CharacterController.Character character = playerController.CurrentCharacter.GetCharacter();
-		if (character == CharacterController.Character.Savitri) {
+		if (character == CharacterController.Character.Mani) {
 			PlayerPrefs.SetInt(GameData.PREFS_CUR_SELECTED_AVATAR, 1);
 		} else if (character == CharacterController.Character.Sethuraman) {
 			PlayerPrefs.SetInt(GameData.PREFS_CUR_SELECTED_AVATAR, 2);

@@ -101,6 +101,13 @@ public class Mission1 : MissionController {
         return levelLoadImage;
 	}
 
+	public override void GetEnvironmentProperties(ref EnvironmentController.Environment environment, ref EnvironmentController.DifficultyLevel difficultyLevel, ref bool initantiateInitGround, ref Vector3 startPos)
+	{
+		environment = playerController.GetNextEnvironment();
+		difficultyLevel = EnvironmentController.DifficultyLevel.Easy;
+		initantiateInitGround = true;
+	}
+
 	void Update()
     {
         if (groundController.Distance > difficultyIncrementMeters)

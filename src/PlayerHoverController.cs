@@ -12,7 +12,8 @@ public class PlayerHoverController : MonoBehaviour {
 	};
 
 	public enum PlayerState {
-		SlideBack
+		SlideBack,
+		CatchingHoverBoard
 	}
 
 	private const string STEP_ON_HOVERBOARD_STATE = "step_on_hoverboard";

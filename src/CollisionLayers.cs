@@ -1,0 +1,7 @@
+public enum CollisionLayers
+{
+	FenceLeft,
+	FenceRight,
+	Road,
+	Vehicle
+}

@@ -1,0 +1,8 @@
+public enum GameState
+{
+	GameNotStarted,
+	GameReady,
+	GameStarted,
+	GamePaused,
+	GameEnded
+}

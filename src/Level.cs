@@ -1,0 +1,6 @@
+public enum Level
+{
+	SceneIntro = 1,
+	Mission_1 = 2,
+	Mission_2 = 3
+}

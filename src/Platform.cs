@@ -1,0 +1,7 @@
+public enum Platform
+{
+	Android,
+	iOS,
+	PC,
+	WEB
+}
