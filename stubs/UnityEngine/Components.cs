@@ -93,7 +93,7 @@ namespace UnityEngine
         public float GetFloat(string name) { object v; return parameters.TryGetValue(name, out v) ? (float)v : 0f; }
         public void SetFloat(string name, float value) { parameters[name] = value; }
         public void SetInteger(string name, int value) { parameters[name] = value; }
-        internal IEnumerable<KeyValuePair<string, object>> Parameters { get { return parameters; } }
+        public IEnumerable<KeyValuePair<string, object>> Parameters { get { return parameters; } }
 
         internal void Advance(float dt)
         {

@@ -32,6 +32,13 @@ namespace UnityEngine
         public override string ToString() { return name + " (" + GetType().Name + ")"; }
 
         public static void Destroy(Object obj) { Engine.QueueDestroy(obj); }
+        public static T[] FindObjectsOfType<T>() where T : Component
+        {
+            List<T> found = new List<T>();
+            foreach (Component c in Engine.sceneComponents)
+                if (c is T t && !c.isDestroyed && c.gameObject.activeInHierarchy) found.Add(t);
+            return found.ToArray();
+        }
         public static void DontDestroyOnLoad(Object target)
         {
             GameObject go = target as GameObject ?? (target as Component).gameObject;
