@@ -743,6 +743,7 @@ public class StoreController : MonoBehaviour
             // Save number of diamonds and coins.
             PlayerPrefs.SetInt(COINS_PLAYER_PREF, coins);
             PlayerPrefs.SetInt(DIAMONDS_PLAYER_PREF, diamonds);
+            PlayerPrefs.SetInt("IAP_ADS_REMOVED", RemoveAds ? 1 : 0);
 
             CallCallback(StoreEvents.Closed);
         }

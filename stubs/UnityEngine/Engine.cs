@@ -161,7 +161,7 @@ namespace UnityEngine
         static void Broadcast(string name, bool enabledOnly = true, object arg = null)
         {
             foreach (MonoBehaviour m in behaviours.ToArray())
-                if (!m.isDestroyed && m.awoken && m.gameObject.activeInHierarchy && (m.enabledFlag || !enabledOnly))
+                if (!m.isDestroyed && m.awoken && m.gameObject.activeInHierarchy && (m.enabledFlag && m.started || !enabledOnly))
                     Call(m, name, arg);
         }
 
