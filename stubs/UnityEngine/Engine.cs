@@ -172,12 +172,16 @@ namespace UnityEngine
             float dt = FrameTime * Time.timeScale;
             time += dt;
             Time.deltaTime = dt;
-            foreach (MonoBehaviour m in behaviours.ToArray())
-                if (!m.started && !m.isDestroyed && m.awoken && m.enabledFlag && m.gameObject.activeInHierarchy)
-                {
-                    m.started = true;
-                    Call(m, "Start");
-                }
+            for (bool starting = true; starting; )
+            {
+                starting = false;
+                foreach (MonoBehaviour m in behaviours.ToArray())
+                    if (!m.started && !m.isDestroyed && m.awoken && m.enabledFlag && m.gameObject.activeInHierarchy)
+                    {
+                        m.started = starting = true;
+                        Call(m, "Start");
+                    }
+            }
             while (fixedTime + Time.fixedDeltaTime <= time + 1e-5f)
             {
                 fixedTime += Time.fixedDeltaTime;

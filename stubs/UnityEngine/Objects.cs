@@ -63,8 +63,8 @@ namespace UnityEngine
         public GameObject(string name)
         {
             this.name = name;
-            AddComponent<Transform>();
             Engine.Register(this);
+            AddComponent<Transform>();
         }
 
         public Transform transform { get { return (Transform)components[0]; } }

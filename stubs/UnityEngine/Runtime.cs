@@ -209,8 +209,9 @@ namespace UnityEngine.SceneManagement
 
         public static void AddToBuild(string name, Action builder)
         {
-            scenes.RemoveAll(s => s.name == name);
-            scenes.Add(new Scene { index = scenes.Count, name = name, builder = builder });
+            Scene scene = scenes.Find(s => s.name == name);
+            if (scene == null) scenes.Add(new Scene { index = scenes.Count, name = name, builder = builder });
+            else scene.builder = builder;
         }
 
         internal static Scene Get(string level)
