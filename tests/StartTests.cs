@@ -28,6 +28,7 @@ namespace Tests
             play.Run("wait 13");
             Assert.NotNull(Play.Find<IntroSceneManager>());
             Assert.Contains("GPGS Login", play.Log);
+            Assert.Contains("FB.Init\nFB.ActivateApp", play.Log);
         }
 
         [Fact]
