@@ -222,7 +222,7 @@ namespace Host
             menu.diamondsText = Text("TotalDiamonds", p);
             menu.coinsCollectedText = Text("CoinsCollected", p);
             menu.diamondsCollectedText = Text("DiamondsCollected", p);
-            menu.totalPartsCollectedText = Text("PartsCollected", p);
+            menu.totalPartsCollectedText = Text("TotalPartsCollected", p);
             Button("CollectionPlayAgain", p, menu.OnClickPlayAgain);
             Button("CollectionHome", p, menu.OnClickHome);
             return menu.Set("animator", Anim(panel, "idle")).Set("watch", Image("Watch", p)).Set("missionNoticeText", Text("MissionNotice", p));

@@ -145,7 +145,7 @@ namespace Tests
             play.PassSwipeTutorial();
             play.Run("wait 45", "click Pause", "click PauseHome", "wait 2");
             Assert.True(int.Parse(Play.Text("CoinsCollected")) > 20);
-            int parts = int.Parse(Play.Text("PartsCollected").Split('/')[0]);
+            int parts = int.Parse(Play.Text("TotalPartsCollected").Split('/')[0]);
             Assert.True(parts > 3);
             Assert.Equal(parts, PlayerPrefs.GetInt("clock_parts_index"));
             Assert.Equal("2", Play.Text("DiamondsCollected"));
