@@ -149,8 +149,7 @@ namespace Host
                 .Set("gamePlayIntroTutorialController", swipeHints);
 
             Button("FixWatchButton", fixWatch.transform, game.WatchFixed);
-            Button("WatchVideo", revive.transform.GetChild(0), game.CallWatchVideo);
-            revive.buttonWatchVideo = revive.transform.GetChild(0).Cast<Transform>().Last().gameObject;
+            revive.buttonWatchVideo = Button("WatchVideo", revive.transform.GetChild(0), game.CallWatchVideo).gameObject;
             Button("GameOverLeaderboard", gameOver.transform.GetChild(0), game.ShowLB);
         }
 
@@ -206,7 +205,7 @@ namespace Host
             menu.diamondsText = Text("TotalDiamonds", p);
             menu.coinsCollectedText = Text("CoinsCollected", p);
             menu.diamondsCollectedText = Text("DiamondsCollected", p);
-            menu.distanceText = Text("Distance", p);
+            menu.distanceText = Text("RunDistance", p);
             Button("PlayAgain", p, menu.OnClickPlayAgain);
             Button("Home", p, menu.OnClickHome);
             return menu.Set("animator", Anim(panel, "idle"))

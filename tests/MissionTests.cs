@@ -30,14 +30,15 @@ namespace Tests
             Assert.Equal("HighScore : " + score, Play.Text("HighScore"));
             Assert.True(Play.Find<Animator>("GameOverPanel").GetBool("highscore"));
             Assert.Equal(score, PlayerPrefs.GetInt("highscore"));
-            Assert.True(int.Parse(Play.Text("Distance")) > 10);
+            Assert.True(int.Parse(Play.Text("RunDistance")) > 10);
             Assert.Equal((7 + int.Parse(Play.Text("CoinsCollected"))).ToString(), Play.Text("TotalCoins"));
             Assert.True(Play.Active("ManiLoserTeaser"));
             Assert.False(Play.Active("SethuLoserTeaser"));
             Assert.Equal("Result", Play.Music);
+            GameController ended = Game;
             play.Run("click PlayAgain", "wait 1.1");
             Assert.NotNull(Play.Find<Mission2>());
-            Assert.Equal(0f, float.Parse(Play.Text("Distance") == "" ? "0" : Play.Text("Distance")));
+            Assert.NotSame(ended, Game);
         }
 
         [Fact]

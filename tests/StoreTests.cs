@@ -76,6 +76,12 @@ namespace Tests
                 play.Run("click StoreBack");
                 Assert.Equal(50, PlayerPrefs.GetInt("diamonds"));
                 Assert.Equal(1, PlayerPrefs.GetInt("IAP_ADS_REMOVED"));
+                PlayerPrefs.SetInt("PREFS_PLAY_INTRO", 0);
+                PlayerPrefs.SetInt(GameData.PREFS_PLAYED_CNT, 3);
+                UnityEngine.SceneManagement.SceneManager.LoadScene("SceneIntro");
+                play.Run("wait 12");
+                Assert.True(Play.Active("PanelHome"));
+                Assert.DoesNotContain("AdmobAd.LoadInterstitialAd", play.Log);
             }
             finally { Paid(false); }
         }

@@ -16,14 +16,10 @@ namespace Facebook.Unity
         string RawResult { get; }
     }
 
-    public interface IAppLinkResult : IResult
-    {
-        string Url { get; }
-    }
+    public interface IAppLinkResult : IResult { }
 
     class AppLinkResult : IAppLinkResult
     {
-        public string Url { get { return ""; } }
         public string RawResult { get; set; }
     }
 

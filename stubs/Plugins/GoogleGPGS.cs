@@ -5,8 +5,8 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 
-public enum GoogleLeaderboardTimeSpan { Daily, Weekly, All }
-public enum GoogleLeaderboardCollection { Public, Social }
+public enum GoogleLeaderboardTimeSpan { All }
+public enum GoogleLeaderboardCollection { Public }
 
 public class GoogleParticipant
 {

@@ -8,7 +8,6 @@ namespace UnityEngine
 {
     public class Texture : Object
     {
-        public Texture() { }
         public Texture(string name) { this.name = name; }
     }
     public class Texture2D : Texture { public Texture2D(string name) : base(name) { } }
@@ -27,7 +26,6 @@ namespace UnityEngine
 
     public class Renderer : Component
     {
-        public bool enabled = true;
         public Material[] sharedMaterials = new Material[0];
         [NonSerialized] Material[] instances;
         public Material[] materials
@@ -59,10 +57,9 @@ namespace UnityEngine
         public AudioClip clip;
         public bool loop;
         public float volume = 1f;
-        [NonSerialized] internal bool playing;
-        public void Play() { playing = true; }
-        public void Stop() { playing = false; }
-        public void Pause() { playing = false; }
+        public void Play() { }
+        public void Stop() { }
+        public void Pause() { }
         public void PlayOneShot(AudioClip oneShot) { }
     }
 

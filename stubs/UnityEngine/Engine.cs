@@ -39,7 +39,7 @@ namespace UnityEngine
             sceneObjects.Clear(); sceneComponents.Clear(); behaviours.Clear(); pending.Clear(); pendingSet.Clear();
             coroutines.Clear(); invokes.Clear(); destroyQueue.Clear(); deferDepth = 0;
             pendingLevel = null; quitRequested = false; HasQuit = false;
-            time = fixedTime = 0; Time.timeScale = 1; Time.deltaTime = FrameTime; Time.frameCount = 0;
+            time = fixedTime = 0; Time.timeScale = 1; Time.deltaTime = FrameTime;
             Physics.Reset(); Input.Clear(); GUI.clicked = null;
             Random.rng = new System.Random(24);
             PlayerPrefs.Reset(); Debug.Reset(); GoogleGPGS.Reset();
@@ -143,7 +143,7 @@ namespace UnityEngine
         }
 
         /// <summary>Sends a message by name to one behaviour, whatever the method's access.</summary>
-        public static void Call(Component target, string name, object arg = null)
+        internal static void Call(Component target, string name, object arg = null)
         {
             MethodInfo mi = Find(target.GetType(), name);
             if (mi == null) return;
@@ -168,7 +168,6 @@ namespace UnityEngine
         /// <summary>Runs one frame of 1/60 s of scaled time.</summary>
         public static void Frame()
         {
-            Time.frameCount++;
             float dt = FrameTime * Time.timeScale;
             time += dt;
             Time.deltaTime = dt;

@@ -38,7 +38,6 @@ namespace UnityEngine
     {
         public Vector3 velocity;
         public bool isKinematic;
-        public bool useGravity = true;
         [NonSerialized] internal bool moveRequested;
         [NonSerialized] internal Vector3 moveTarget;
         public void MovePosition(Vector3 position) { moveRequested = true; moveTarget = position; }
@@ -89,7 +88,7 @@ namespace UnityEngine
             {
                 if (rb.moveRequested) { rb.transform.position = rb.moveTarget; rb.moveRequested = false; }
                 if (rb.isKinematic) continue;
-                if (rb.useGravity) rb.velocity += gravity * dt;
+                rb.velocity += gravity * dt;
                 rb.transform.position += rb.velocity * dt;
                 foreach (Collider own in colliders)
                 {

@@ -18,10 +18,9 @@ namespace UnityEngine
         public static float smoothDeltaTime { get { return deltaTime; } }
         public static float fixedDeltaTime { get { return 0.02f; } }
         public static float timeScale { get; set; } = 1f;
-        public static int frameCount { get; internal set; }
     }
 
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+    public enum TouchPhase { Began, Moved, Ended }
 
     public struct Touch
     {
@@ -29,7 +28,7 @@ namespace UnityEngine
         public Vector2 position;
     }
 
-    public enum KeyCode { None, Escape, UpArrow, DownArrow, LeftArrow, RightArrow }
+    public enum KeyCode { Escape, UpArrow, DownArrow, LeftArrow, RightArrow }
 
     public static class Input
     {
@@ -153,7 +152,7 @@ namespace UnityEngine
         public static bool Button(Rect position, string text) { return clicked != null && clicked == text.Replace('\n', ' '); }
     }
 
-    public enum FullScreenMovieControlMode { Full, Minimal, CancelOnInput, Hidden }
+    public enum FullScreenMovieControlMode { CancelOnInput }
 
     public static class Handheld
     {

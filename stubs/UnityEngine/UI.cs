@@ -97,7 +97,7 @@ namespace UnityEngine.UI
 namespace UnityEngine.Advertisements
 {
     // Stand-in for the engine's video-ad service: ready once initialised; a shown video finishes.
-    public enum ShowResult { Failed, Skipped, Finished }
+    public enum ShowResult { Finished }
 
     public class ShowOptions
     {
