@@ -115,8 +115,9 @@ namespace Tests
             Play play = new Play("SceneIntro", false, () => PlayerPrefs.SetInt("PREFS_PLAY_INTRO", 1));
             play.Run("wait 0.1");
             Play.Find<IntroSceneManager>().Feedback();
-            play.Run("wait 0.1");
-            Assert.Contains("OpenURL: mailto:", play.Log);
+            play.Run("click MoreGames");
+            Assert.Contains("OpenURL: mailto:feedback@studio.example?subject=24 - ATHREYA RUN: Feedback&body=", play.Log);
+            Assert.Contains("OpenURL: " + GameData.proURL, play.Log);
             play.Run("key Escape");
             Assert.True(Play.Active("PanelExit"));
             play.Run("click CloseExit");
