@@ -92,10 +92,20 @@ namespace Tests
             Assert.Equal(0.6f, GameObject.FindGameObjectWithTag("bgm").GetComponent<AudioSource>().volume);
         }
 
-        [Fact]
-        public void TheRatePanelComesFromTheFifthLaunchAndRatingOpensTheMarket()
+        static Play FifthLaunch(bool rated = false)
         {
-            Play play = new Play("SceneIntro", false, () => { PlayerPrefs.SetInt("PREFS_PLAY_INTRO", 1); PlayerPrefs.SetInt(GameData.PREFS_PLAYED_CNT, 4); });
+            return new Play("SceneIntro", false, () =>
+            {
+                PlayerPrefs.SetInt("PREFS_PLAY_INTRO", 1);
+                PlayerPrefs.SetInt(GameData.PREFS_PLAYED_CNT, 4);
+                PlayerPrefs.SetInt(GameData.PREFS_IS_RATED, rated ? 1 : 0);
+            });
+        }
+
+        [Fact]
+        public void TheRatePanelComesFromTheFifthLaunchUnlessRatedAndOpensTheMarketOrAMail()
+        {
+            Play play = FifthLaunch();
             play.Run("wait 11.1");
             Assert.True(Play.Active("PanelRateUs"));
             Assert.False(Play.Active("PanelHome"));
@@ -104,19 +114,21 @@ namespace Tests
             Assert.Equal(1, PlayerPrefs.GetInt(GameData.PREFS_IS_RATED, 0));
             Assert.True(Play.Active("PanelHome"));
 
-            play = new Play("SceneIntro", false, () => { PlayerPrefs.SetInt("PREFS_PLAY_INTRO", 1); PlayerPrefs.SetInt(GameData.PREFS_PLAYED_CNT, 4); PlayerPrefs.SetInt(GameData.PREFS_IS_RATED, 1); });
-            play.Run("wait 11.1");
+            play = FifthLaunch();
+            play.Run("wait 11.1", "click Feedback");
+            Assert.Contains("OpenURL: mailto:feedback@studio.example?subject=24 - ATHREYA RUN: Feedback&body=", play.Log);
+            Assert.False(Play.Active("PanelRateUs"));
+            Assert.Equal(0, PlayerPrefs.GetInt(GameData.PREFS_IS_RATED, 0));
+
+            FifthLaunch(rated: true).Run("wait 11.1");
             Assert.False(Play.Active("PanelRateUs"));
         }
 
         [Fact]
-        public void FeedbackMailsAndEscapeOpensTheExitPanelWhoseExitQuits()
+        public void TheLinkButtonOpensItsUrlAndEscapeOpensTheExitPanelWhoseExitQuits()
         {
             Play play = new Play("SceneIntro", false, () => PlayerPrefs.SetInt("PREFS_PLAY_INTRO", 1));
-            play.Run("wait 0.1");
-            Play.Find<IntroSceneManager>().Feedback();
-            play.Run("click MoreGames");
-            Assert.Contains("OpenURL: mailto:feedback@studio.example?subject=24 - ATHREYA RUN: Feedback&body=", play.Log);
+            play.Run("wait 0.1", "click MoreGames");
             Assert.Contains("OpenURL: " + GameData.proURL, play.Log);
             play.Run("key Escape");
             Assert.True(Play.Active("PanelExit"));
