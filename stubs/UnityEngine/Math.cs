@@ -23,7 +23,6 @@ namespace UnityEngine
             float dot = Mathf.Clamp((from.x * to.x + from.y * to.y) / d, -1, 1);
             return (float)(Math.Acos(dot) * 180.0 / Math.PI);
         }
-        public override string ToString() { return "(" + x.ToString("0.00") + ", " + y.ToString("0.00") + ")"; }
     }
 
     public struct Vector3
