@@ -82,11 +82,11 @@ namespace Host
             Frame();
         }
 
-        /// <summary>Presses the active Button or Toggle named name, else the GUI button of that label.</summary>
+        /// <summary>Presses the active, shown Button or Toggle named name, else the GUI button of that label.</summary>
         public static void Click(string name)
         {
-            Button button = Object.FindObjectsOfType<Button>().FirstOrDefault(b => b.name == name && b.enabled);
-            Toggle toggle = Object.FindObjectsOfType<Toggle>().FirstOrDefault(t => t.name == name && t.enabled);
+            Button button = Object.FindObjectsOfType<Button>().FirstOrDefault(b => b.name == name && b.enabled && !Hidden(b));
+            Toggle toggle = Object.FindObjectsOfType<Toggle>().FirstOrDefault(t => t.name == name && t.enabled && !Hidden(t));
             if (button != null) { if (button.interactable) button.onClick.Invoke(); }
             else if (toggle != null) { if (toggle.interactable) toggle.isOn = true; }
             else GUI.Click(name);
@@ -101,12 +101,23 @@ namespace Host
             return "";
         }
 
+        /// <summary>Whether an Animator holds c's panel hidden, as the scripts hide theirs: a hide state, or a show flag not set.</summary>
+        static bool Hidden(Component c)
+        {
+            for (Transform t = c.transform; t != null; t = t.parent)
+            {
+                Animator a = t.GetComponent<Animator>();
+                if (a != null && a != c && (a.state == "hide" || a.state == "Hide" || a.Parameters.Any(p => p.Key == "show") && !a.GetBool("show"))) return true;
+            }
+            return false;
+        }
+
         public static string Show()
         {
             StringBuilder sb = new StringBuilder();
             foreach (Behaviour c in Object.FindObjectsOfType<Behaviour>())
             {
-                if (!c.enabled) continue;
+                if (!c.enabled || Hidden(c)) continue;
                 if (c is Text text) sb.AppendLine("Text " + c.name + ": " + text.text.Replace("\n", " "));
                 else if (c is Button button) sb.AppendLine("Button " + c.name + (button.interactable ? "" : " (can't be pressed)"));
                 else if (c is Toggle toggle) sb.AppendLine("Toggle " + c.name + ": " + (toggle.isOn ? "on" : "off"));

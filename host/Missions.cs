@@ -39,7 +39,7 @@ namespace Host
             Button("MissionComplete", completeHolder.transform, complete.OnMissionCompleteButtonPressed);
             completeHolder.SetActive(false);
             GameObject fixWatch = Obj("FixWatch", canvas);
-            Animator fixWatchAnimator = Anim(fixWatch, "idle");
+            Animator fixWatchAnimator = Anim(fixWatch, "idle", "show");
             TutorialController tutorial1 = Tutorial("Mission1Tutorial", canvas, true, 3);
             TutorialController tutorial2 = Tutorial("Mission2Tutorial", canvas, true, 2);
             TutorialController swipeHints = Tutorial("SwipeHints", canvas, false, 0);
@@ -149,7 +149,7 @@ namespace Host
                 .Set("gamePlayIntroTutorialController", swipeHints);
 
             Button("FixWatchButton", fixWatch.transform, game.WatchFixed);
-            revive.buttonWatchVideo = Button("WatchVideo", revive.transform.GetChild(0), game.CallWatchVideo).gameObject;
+            revive.buttonWatchVideo = Button("WatchVideo", revive.transform.GetChild(0).GetChild(0), game.CallWatchVideo).gameObject;
             Button("GameOverLeaderboard", gameOver.transform.GetChild(0), game.ShowLB);
         }
 
@@ -208,7 +208,7 @@ namespace Host
             menu.distanceText = Text("RunDistance", p);
             Button("PlayAgain", p, menu.OnClickPlayAgain);
             Button("Home", p, menu.OnClickHome);
-            return menu.Set("animator", Anim(panel, "idle"))
+            return menu.Set("animator", Anim(panel, "idle", "show"))
                 .Set("maniLooseTeaser", Obj("ManiLoserTeaser", p)).Set("sethuLooseTeaser", Obj("SethuLoserTeaser", p));
         }
 
@@ -224,7 +224,7 @@ namespace Host
             menu.totalPartsCollectedText = Text("TotalPartsCollected", p);
             Button("CollectionPlayAgain", p, menu.OnClickPlayAgain);
             Button("CollectionHome", p, menu.OnClickHome);
-            return menu.Set("animator", Anim(panel, "idle")).Set("watch", Image("Watch", p)).Set("missionNoticeText", Text("MissionNotice", p));
+            return menu.Set("animator", Anim(panel, "idle", "show")).Set("watch", Image("Watch", p)).Set("missionNoticeText", Text("MissionNotice", p));
         }
 
         static RevivalMenu Revival(Transform canvas)
@@ -348,7 +348,8 @@ namespace Host
         /// A ground of the run: coins and five power-up spawn points in the middle lane, a hover
         /// route, an animated prop, and obstacles that rise with the difficulty: a block and a
         /// jumpable (with its somersault action) in the side lanes; a hinder in the middle and a lane
-        /// block from Medium; a slidable and a hover-slidable from Difficult; a pit at Hard.
+        /// block from Medium; a slidable and a hover-slidable from Difficult; a pit at Hard, under a
+        /// hand-over-block action that starts just before it and holds until past its end.
         /// </summary>
         static Ground RunGround(string name, Difficulty level)
         {
@@ -385,6 +386,10 @@ namespace Host
             if (level == Difficulty.Hard)
             {
                 Obstacle(obstacles.transform, global::Obstacle.ObstacleType.Pit, new Vector3(-Lane, 0, -14), 3);
+                GameObject handOver = Obj("HandOverAction", obstacles.transform);
+                handOver.transform.localPosition = new Vector3(-Lane, 0, -16);
+                Box(handOver, new Vector3(2, 2, 8), true, new Vector3(0, 1, 0));
+                handOver.AddComponent<ObstacleAction>().obstacleActionType = ObstacleAction.ObstacleActionType.JumpHandOverBlock;
                 GameObject cover = Obj("PitCover", t);
                 cover.transform.localPosition = new Vector3(-Lane, 0, -14);
                 cover.SetActive(false);

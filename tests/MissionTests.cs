@@ -77,6 +77,8 @@ namespace Tests
         {
             Play play = Play.Mission(1, () => PlayerPrefs.SetInt("clock_parts_index", 23));
             play.PassSwipeTutorial();
+            play.Run("click FixWatchButton", "wait 0.1");
+            Assert.NotEqual("time_travel_fall", Play.State("Mani"));
             for (int i = 0; i < 60 && !Play.Active("MissionCompletePanel"); i++) play.Run("wait 0.5");
             Assert.Equal("show", Play.State("MissionCompleteMenu"));
             Assert.Equal(1, PlayerPrefs.GetInt("clock_parts_collected"));

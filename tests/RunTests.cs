@@ -101,19 +101,28 @@ namespace Tests
             play.Run("swipe up");
             Assert.Equal("jump_somersault", Play.State("Mani"));
             play.Run("wait 2");
-            Game.PlayerEnterObstacleAction(ObstacleAction.ObstacleActionType.JumpHandOverBlock, false, null);
-            play.Run("swipe up");
-            Assert.Equal("jump_hand_over_block", Play.State("Mani"));
-            Assert.Equal(0.6f, Time.timeScale);
-            Assert.True(moves.HandleObstacleEnter(Obstacle.ObstacleType.Pit));
-            play.Run("wait 3");
-            Assert.Equal(1f, Time.timeScale);
 
             Game.PlayerEnterObstacle(Obstacle.ObstacleType.Hinder);
             play.Run("wait 0.1");
             Assert.Equal("hinder", Play.State("Mani"));
             Assert.Equal("appear", Play.State("ManiVillainModel"));
             Assert.Equal(GameState.GameStarted, GameController.gameState);
+
+            // A Hard ground's pit, crossed from its hand-over-block area in the left lane.
+            Grounds.SetDifficultyLevel(EnvironmentController.DifficultyLevel.Hard);
+            Transform pit = null;
+            System.Action<System.Func<bool>> until = done => { for (int i = 0; i < 2000 && !done(); i++) play.Run("wait 0.02"); };
+            until(() => (pit = Object.FindObjectsOfType<Obstacle>().Select(o => o.transform).FirstOrDefault(o => o.name == "Pit" && o.position.z > 14)) != null);
+            until(() => pit.position.z < 14);
+            play.Run("swipe left");
+            until(() => pit.position.z < 3);
+            play.Run("swipe up");
+            Assert.Equal("jump_hand_over_block", Play.State("Mani"));
+            Assert.Equal(0.6f, Time.timeScale);
+            until(() => pit.position.z < -13 || GameController.gameState != GameState.GameStarted);
+            Assert.Equal(GameState.GameStarted, GameController.gameState);
+            Assert.Equal(1f, Time.timeScale);
+
             Game.PlayerEnterObstacle(Obstacle.ObstacleType.Block);
             Assert.Equal(GameState.GameEnded, GameController.gameState);
         }
@@ -222,6 +231,8 @@ namespace Tests
             play.Run("wait 3.1");
             Assert.Equal(GameState.GameStarted, GameController.gameState);
             Assert.True(Play.Active("HUD"));
+            Assert.DoesNotContain("WatchVideo", play.Run("show", "click WatchVideo"));
+            Assert.DoesNotContain("Advertisement.Show", play.Log);
 
             Game.PlayerEnterObstacle(Obstacle.ObstacleType.Block);
             play.Run("wait 0.1");

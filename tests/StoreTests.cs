@@ -40,6 +40,8 @@ namespace Tests
             play.Run("click StoreBack");
             Assert.Equal("hide", Play.State("Store"));
             Assert.True(Play.Active("PanelHome"));
+            Assert.DoesNotContain("Button StoreBack", play.Run("show", "click Tab1"));
+            Assert.True(Play.Active("Tab2Panel"));
             Assert.Equal(500, PlayerPrefs.GetInt("coins"));
 
             PlayerPrefs.Save();
