@@ -16,8 +16,8 @@ public class BGMManager : MonoBehaviour {
 	void Awake(){
 		if (instance == null) {
 			instance = this;
+			DontDestroyOnLoad (this);
 		}
-		DontDestroyOnLoad (this);
 		myVol = PlayerPrefs.GetFloat ("PREFS_BGM_VOL", 1.0f);
 		SetVolume (myVol);
 	}

@@ -171,7 +171,7 @@ public class CharacterController : MonoBehaviour
 
     public void BlinkShield()
     {
-        if (!characterAnimator.GetCurrentAnimatorStateInfo(0).IsName(SHIELD_BLINK_STATE))
+        if (!shieldAnimator.GetCurrentAnimatorStateInfo(0).IsName(SHIELD_BLINK_STATE))
         {
             shieldAnimator.CrossFade(SHIELD_BLINK_STATE, 0);
         }

@@ -40,6 +40,7 @@ public class Collectible : MonoBehaviour
 	private Vector3 currentPos;
 	private static Transform player; //reference to player
 	private bool animateCoinCollection = false; //to attract or not
+	private bool notified = false; //already reported to the game controller
 	private static bool
 		attractCollectible = false;
 	private GameObject
@@ -117,6 +118,11 @@ public class Collectible : MonoBehaviour
 
 	void NotifyPlayer ()
 	{
+		if (notified) {
+			return;
+		}
+		notified = true;
+
 		switch (collectibleType) {
 		case Collectible.CollectibleType.Coin:
 			if (sfxObj) {

@@ -1044,6 +1044,18 @@ public class GameController : MonoBehaviour {
 	}
 
 	void ClockPartsPressed() {
+		if (hoverBoard) {
+			hoverTime -= Time.time;
+		}
+
+		if (glider) {
+			gliderTime -= Time.time;
+		}
+
+		if (shield) {
+			shieldExpireTime -= Time.time;
+		}
+
 		missionController.ShowClockPartsCollection();
 		gamePlayUI.EnableUI(false);
 

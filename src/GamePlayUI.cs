@@ -230,7 +230,7 @@ public class GamePlayUI : MonoBehaviour {
 	/// </summary>
 	/// <param name="total">Total.</param>
 	public void SetTotalCollectedParts(int total) {
-		totalPartsCollectedText.text = "" + total;
+		totalPartsCollectedText.text = total + "/24";
 	}
 
 	/// <summary>

@@ -9,17 +9,22 @@ public class GoogleGPGSTest : MonoBehaviour {
     public string achievementIdToBeIncremented = "achievement_id_to_be_incremented";
 
     /// <summary>
-    /// Computed once when the component is created, so a later rotation does not resize the
-    /// buttons. Three columns at x = 10, 20 + w and 30 + 2w leave 10 px on both edges and between
-    /// columns, e.g. a 720 px short side gives (720 - 40) / 3 ≈ 226.7 px per button.
+    /// Computed once in Awake (the screen can't be read while the component is created), so a
+    /// later rotation does not resize the buttons. Three columns at x = 10, 20 + w and 30 + 2w
+    /// leave 10 px on both edges and between columns, e.g. a 720 px short side gives
+    /// (720 - 40) / 3 ≈ 226.7 px per button.
     /// </summary>
-    private float _buttonWidth = (Mathf.Min(Screen.height, Screen.width) - 40f) / 3;
+    private float _buttonWidth;
 
     /// <summary>
     /// Rows are placed 70 px apart (y = 10, 80, 150 ...), which is this height plus a 10 px gap.
     /// Changing it means moving every row's y.
     /// </summary>
     private float _buttonHeight = 60f;
+
+    private void Awake() {
+        _buttonWidth = (Mathf.Min(Screen.height, Screen.width) - 40f) / 3;
+    }
 
     /// <summary>
     /// Immediate-mode GUI: all buttons are rebuilt every GUI event, and each click makes exactly

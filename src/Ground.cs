@@ -286,9 +286,9 @@ public class Ground : MonoBehaviour
         if(obstacleHolder != null)
         {
             obstacleHolder.SetActive(enable);
-            if (!enable && pitCoverObj != null)
+            if (pitCoverObj != null)
             {
-                pitCoverObj.SetActive(true);
+                pitCoverObj.SetActive(!enable);
             }
         }
     }

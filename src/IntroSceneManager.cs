@@ -101,7 +101,7 @@ public class IntroSceneManager : MonoBehaviour {
 				oldAthreyaAnimator = OldAthreya.GetComponent<Animator>();
 				panelHomeAnimator = PanelHome.GetComponent<Animator>();
 
-				introCamAnimator.CrossFade("sethu_intro",0.1f);
+				introCamAnimator.CrossFade(avatarId == 1 ? "mani_intro" : "sethu_intro",0.1f);
 				introCamAnimator.speed = 5.0f;
 				
 				PanelHome.SetActive(true);

@@ -181,13 +181,6 @@ public class LevelLoader : MonoBehaviour
         Resources.UnloadUnusedAssets();
         GC.Collect();
 
-        Application.LoadLevel(5);
-        Application.LoadLevel(5);
-        Application.LoadLevel(5);
-        Application.LoadLevel(5);
-        Application.LoadLevel(5);
-        Application.LoadLevel(5);
-
         Application.LoadLevel(level);
     }
 

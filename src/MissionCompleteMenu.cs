@@ -38,6 +38,7 @@ public class MissionCompleteMenu : MonoBehaviour {
 		set {
 			shown = value;
 			if (shown) {
+				CancelInvoke ("Deactivate");
 				if (!holder.activeSelf) {
 					holder.SetActive(true);
 				} 

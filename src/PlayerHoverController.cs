@@ -153,7 +153,7 @@ public class PlayerHoverController : MonoBehaviour {
 
 
 	private void ResetRoute() {
-		route.Clear();
+		route = new List<Transform>();
 		currentRouteNode = null;
 		routeIndex = -1;
 	}

@@ -21,6 +21,7 @@ public class PlayerNotice : MonoBehaviour {
 			animator.CrossFade(NOTICE_SHOW, 0f);
 			Invoke("HideBottomNotice", showTime);
 		} else if (!show && shown) {
+			CancelInvoke("HideBottomNotice");
 			HideBottomNotice();
 		}
 	}

@@ -24,9 +24,9 @@ public class SFXManager : MonoBehaviour {
 		// loads.
 		if (instance == null) {
 			instance = this;
+			DontDestroyOnLoad (this);
 		}
 
-		DontDestroyOnLoad (this);
 		// The stored volume defaults to 1, full volume, when none is saved.
 		myVol = PlayerPrefs.GetFloat ("PREFS_SFX_VOL", 1);
 		SetVolume (myVol);

@@ -39,7 +39,7 @@ public class SplashScript : MonoBehaviour {
 		yield return new WaitForSeconds(0.5f);
 		float i = 0;
 		while (i < Delay) {
-			imgSplash1.color = new Color (255, 255, 255, i);
+			imgSplash1.color = new Color (255, 255, 255, i / Delay);
 			yield return null;
 			i += Time.deltaTime;
 		}
@@ -60,7 +60,7 @@ public class SplashScript : MonoBehaviour {
 		}
 		i = 0;
 		while (i < Delay) {
-			imgSplash2.color = new Color (255, 255, 255, i);
+			imgSplash2.color = new Color (255, 255, 255, i / Delay);
 			yield return null;
 			i += Time.deltaTime;
 		}
@@ -77,7 +77,7 @@ public class SplashScript : MonoBehaviour {
 
 		i = 0;
 		while (i < Delay) {
-			imgSplash3.color = new Color (255, 255, 255, i);
+			imgSplash3.color = new Color (255, 255, 255, i / Delay);
 			yield return null;
 			i += Time.deltaTime;
 		}

@@ -100,7 +100,7 @@ public class TextureAnimator : MonoBehaviour {
 
 	void Update () 
 	{
-		if (Mathf.Abs((playerController.transform.position - transform.position).sqrMagnitude) > triggerSqrDistance ) 
+		if (material == null || Mathf.Abs((playerController.transform.position - transform.position).sqrMagnitude) > triggerSqrDistance ) 
 		{
 			return;
 		}

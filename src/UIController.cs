@@ -120,18 +120,18 @@ public class UIController : MonoBehaviour
 		float angle = Vector2.Angle (vUp, n);	//計算右方向向量和滑動方向夾角
 
 		if (swipe.y < 0) {
-			if (angle < 180f && angle > (180f - MAX_SWIPE_TURN_ANGLE)) {
+			if (swipe.x < 0f && angle > (180f - MAX_SWIPE_TURN_ANGLE)) {
 				gameController.SwipeLeft ();
 
-			} else if (angle > 0f && angle < MAX_SWIPE_TURN_ANGLE) {
+			} else if (swipe.x > 0f && angle < MAX_SWIPE_TURN_ANGLE) {
 				gameController.SwipeRight ();
 			} else if (Mathf.Abs (swipe.sqrMagnitude) > MIN_UP_DOWN_SWIPE_DISTANCE) {
 				gameController.SwipeDown ();
 			}
 		} else {
-			if (angle < 180f && angle > (180f - MAX_SWIPE_TURN_ANGLE)) {
+			if (swipe.x < 0f && angle > (180f - MAX_SWIPE_TURN_ANGLE)) {
 				gameController.SwipeLeft ();
-			} else if (angle > 0f && angle < MAX_SWIPE_TURN_ANGLE) {
+			} else if (swipe.x > 0f && angle < MAX_SWIPE_TURN_ANGLE) {
 				gameController.SwipeRight ();
 			} else if (Mathf.Abs (swipe.sqrMagnitude) > MIN_UP_DOWN_SWIPE_DISTANCE) {
 				Debug.Log ("swipe up distance:" + swipe.sqrMagnitude);

@@ -48,6 +48,7 @@ public class VillainController : MonoBehaviour {
 		}
 
 		if (Time.time > appearanceTime) {
+			appearanceTime = float.MaxValue;
 			Appear(false, false);
 		}
 
@@ -62,10 +63,12 @@ public class VillainController : MonoBehaviour {
 			animator.speed = 0f;
 			characterAnimator.speed = 0f;
 
-			appearanceTime = appearanceTime - Time.time + Time.time;
+			appearanceTime = appearanceTime - Time.time;
 		} else {
 			animator.speed = 1f;
 			characterAnimator.speed = 1f;
+
+			appearanceTime = appearanceTime + Time.time;
 		}
 	}
 

@@ -25,6 +25,7 @@ namespace Tests
         {
             Play play = new Play("SceneIntro", true);
             play.Run("wait 2", "tap");
+            Assert.Equal("mani_intro", Play.State("IntroCamera"));
             Assert.True(Play.Active("PanelHome"));
             Assert.Equal("HomeLoop", Play.Music);
 

@@ -59,6 +59,7 @@ namespace Tests
         {
             Play play = Play.Mission(1, () => PlayerPrefs.SetInt("clock_parts_index", 5));
             play.PassSwipeTutorial();
+            Game.PlayerHitCollectible(Collectible.CollectibleType.Shield);
             play.Run("click ClockParts");
             Assert.Equal("show", Play.State("ClockPartsPanel"));
             Assert.Equal("5/24", Play.Text("PartsCount"));
@@ -70,6 +71,9 @@ namespace Tests
             play.Run("wait 1.1");
             Assert.Equal(GameState.GameStarted, GameController.gameState);
             Assert.False(Play.Active("ClockPartsPanel"));
+            // The shield's eight seconds resume where the menu stopped them: under five are left.
+            play.Run("wait 3.1");
+            Assert.Equal("blink", Play.State("ManiShield"));
         }
 
         [Fact]

@@ -122,6 +122,12 @@ namespace Tests
             until(() => pit.position.z < -13 || GameController.gameState != GameState.GameStarted);
             Assert.Equal(GameState.GameStarted, GameController.gameState);
             Assert.Equal(1f, Time.timeScale);
+            Ground hard = pit.parent.parent.GetComponent<Ground>();
+            GameObject cover = Enumerable.Range(0, hard.transform.childCount).Select(hard.transform.GetChild).First(t => t.name == "PitCover").gameObject;
+            hard.EnableObstacles(false);
+            Assert.True(cover.activeSelf);
+            hard.EnableObstacles(true);
+            Assert.False(cover.activeSelf);
 
             Game.PlayerEnterObstacle(Obstacle.ObstacleType.Block);
             Assert.Equal(GameState.GameEnded, GameController.gameState);
@@ -152,6 +158,12 @@ namespace Tests
         {
             Play play = Play.Mission(1, () => PlayerPrefs.SetInt("TAB_1_DIAMOND_DOUBLER_PP", 1));
             play.PassSwipeTutorial();
+            // The next coin is counted once when touched, not again when it reaches the camera's coin point.
+            Collectible coin = Object.FindObjectsOfType<Collectible>().Where(c => c.collectibleType == Collectible.CollectibleType.Coin && c.transform.position.z > 1)
+                .OrderBy(c => c.transform.position.z).First();
+            int coins = int.Parse(Play.Text("Coins"));
+            for (int i = 0; i < 300 && coin; i++) play.Run("wait 0.02");
+            Assert.Equal(coins + 1, int.Parse(Play.Text("Coins")));
             play.Run("wait 45", "click Pause", "click PauseHome", "wait 2");
             Assert.True(int.Parse(Play.Text("CoinsCollected")) > 20);
             int parts = int.Parse(Play.Text("TotalPartsCollected").Split('/')[0]);
@@ -176,7 +188,9 @@ namespace Tests
                     if (riding && !done.Contains(ride)) rides[ride] += 0.25f;
                     else if (!riding && rides[ride] > 0) done.Add(ride);
                 }
-                if (Game.HoverBoard) Assert.Equal("hover_board_focus_start", Play.State("MainCamera"));
+                if (!Game.HoverBoard) continue;
+                Assert.Equal("hover_board_focus_start", Play.State("MainCamera"));
+                Assert.All(Object.FindObjectsOfType<Ground>().Where(g => g.PowerUpsHolder != null), g => Assert.Equal(3, g.HoverRoute.Count));
             }
             Assert.InRange(rides["hover"], 6f, 11f);
             Assert.InRange(rides["glider"], 6f, 11f);

@@ -25,6 +25,7 @@ namespace UnityEngine
         internal static string pendingLevel;
         internal static bool quitRequested;
         internal static float time, fixedTime;
+        internal static bool constructing;
 
         class Invocation { public MonoBehaviour owner; public string method; public float at, rate; }
 
@@ -140,6 +141,14 @@ namespace UnityEngine
                     if (mi.Name == name && mi.GetParameters().Length <= 1) { found = mi; break; }
             methods[(type, name)] = found;
             return found;
+        }
+
+        /// <summary>Creates a component: its constructor and field initializers can't read the screen.</summary>
+        internal static Component Create(Type type)
+        {
+            constructing = true;
+            try { return (Component)Activator.CreateInstance(type); }
+            finally { constructing = false; }
         }
 
         /// <summary>Sends a message by name to one behaviour, whatever the method's access.</summary>
@@ -376,7 +385,7 @@ namespace UnityEngine
             foreach (Component c in source.components)
             {
                 if (c is Transform) continue;
-                Component cc = (Component)Activator.CreateInstance(c.GetType());
+                Component cc = Create(c.GetType());
                 cc.owner = copy;
                 if (c is Behaviour b) ((Behaviour)cc).enabledFlag = b.enabledFlag;
                 copy.components.Add(cc);

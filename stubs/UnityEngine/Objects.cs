@@ -92,7 +92,7 @@ namespace UnityEngine
         public T AddComponent<T>() where T : Component, new() { return (T)AddComponent(typeof(T)); }
         public Component AddComponent(Type type)
         {
-            Component c = (Component)Activator.CreateInstance(type);
+            Component c = Engine.Create(type);
             c.owner = this;
             components.Add(c);
             Engine.ComponentAdded(c);

@@ -55,8 +55,13 @@ namespace UnityEngine
 
     public static class Screen
     {
-        public static int width { get { return 720; } }
-        public static int height { get { return 1280; } }
+        public static int width { get { return Read(720); } }
+        public static int height { get { return Read(1280); } }
+        static int Read(int size)
+        {
+            if (Engine.constructing) throw new InvalidOperationException("The screen can't be read while a component is created: read it in Awake or Start.");
+            return size;
+        }
         public static int sleepTimeout { get; set; }
     }
 
