@@ -66,15 +66,15 @@ public class GameController : MonoBehaviour {
 	public float GroundSpeed{
 		get{
 			if(groundNormalSpeed){
-				groundSpeed = startGroundSpeed * Time.deltaTime * MAX_HINDER_EVATION_TIME;
+				groundSpeed = startGroundSpeed * Time.deltaTime * 10f;
 			} else {
 				timeExpired = Mathf.Clamp(Time.time - startTime, 0f, HIGH_SPEED_MAX_TIME);
 				if(hoverBoard){
-					groundSpeed = hoverSpeed * Time.deltaTime * MAX_HINDER_EVATION_TIME;
+					groundSpeed = hoverSpeed * Time.deltaTime * 10f;
 				} else if(glider){
-					groundSpeed = gliderSpeed * Time.deltaTime * MAX_HINDER_EVATION_TIME;
+					groundSpeed = gliderSpeed * Time.deltaTime * 10f;
 				} else {
-					groundSpeed = startGroundSpeed * Time.deltaTime  * MAX_HINDER_EVATION_TIME + (timeExpired * 0.0015f);
+					groundSpeed = startGroundSpeed * Time.deltaTime  * 10f + (timeExpired * 0.0015f);
 				}
 			}
 			return groundSpeed;
@@ -160,12 +160,12 @@ public class GameController : MonoBehaviour {
 	bool shield;
 	float shieldExpireTime;
 
-	int diamondRevivalCount = MAX_DIAMONDS_PER_REVIVAL;
+	int diamondRevivalCount = 1;
 
 	float playerHealth = 1f;
 	float healthDecrementFactor = MAX_HEALTH_DECREMENT_FACTOR;
 	
-	int diamondValue = MAX_DIAMONDS_PER_REVIVAL;
+	int diamondValue = 1;
 	
 	[Header("Particles")]
 	[SerializeField]
@@ -426,7 +426,7 @@ public class GameController : MonoBehaviour {
 					gamePlayUI.EnablePowerBooster(true);
 
 					if(playerHealth > 0.39f && battery < MAX_BATTERY_VALUE){
-						bottomNotice.Show("Note: Using Power Booster to charge will cost you gold coins!", true, MAX_HINDER_EVATION_TIME * 0.5f);
+						bottomNotice.Show("Note: Using Power Booster to charge will cost you gold coins!", true, 5f);
 					}
 				}
 			}
@@ -435,7 +435,7 @@ public class GameController : MonoBehaviour {
 		if(!missionComplete){
 			int distance = (int)groundController.Distance;
 			if(distance > 1 && distance % SHOW_MESSAGE_PER_DISTANCE == 0){
-				topNotice.Show(distance + "m", true, MAX_HINDER_EVATION_TIME);
+				topNotice.Show(distance + "m", true, 10f);
 				if (distance >= 10000 && PlayerPrefs.GetInt("CROSSED_10000_METERS",0)==0) {
 					LeaderBoard.Crossed10000Meters();
 				} else if (distance >= 5000 && PlayerPrefs.GetInt("CROSSED_5000_METERS",0)==0) {
@@ -1004,7 +1004,7 @@ public class GameController : MonoBehaviour {
 	public void PlayCoinCollectAnimation(GameObject particleObj) {
 		Vector3 playerTransform = playerController.transform.position + playerController.transform.up * 1.55f;
 		var particle = Instantiate(particleObj, playerTransform, Quaternion.identity) as GameObject;
-		particle.GetComponent<ParticleSystem>().playbackSpeed = MAX_HINDER_EVATION_TIME;
+		particle.GetComponent<ParticleSystem>().playbackSpeed = 10f;
 		particle.transform.SetParent(groundController.GetCurrentGround().transform);
 	}
 
@@ -1373,7 +1373,7 @@ public class GameController : MonoBehaviour {
 
 	void PowerBoosterPressed() {
 		if (coins < MAX_COINS_PER_POWER_BOOSTER) {
-			bottomNotice.Show("Atleast " + MAX_COINS_PER_POWER_BOOSTER + " coins needed to boost power!!", true, (MAX_HINDER_EVATION_TIME * 0.5f));
+			bottomNotice.Show("Atleast " + MAX_COINS_PER_POWER_BOOSTER + " coins needed to boost power!!", true, 5f);
 			return;
 		}
 		
@@ -1397,8 +1397,8 @@ public class GameController : MonoBehaviour {
 		}
 
 		bottomNotice.Show("Coins deducted:" + (coinsStart - coins) 
-		                  + "\nCharge boosted:" + ((battery - bStart) * MAX_BATTERY_VALUE) + "%"
-		                  , true, (MAX_HINDER_EVATION_TIME * 0.5f));
+		                  + "\nCharge boosted:" + ((battery - bStart) * 10) + "%"
+		                  , true, 5f);
 
 		if(battery >= MAX_BATTERY_VALUE) {
 			gamePlayUI.SetTimeTravelActive(true);
