@@ -110,7 +110,7 @@ public class ClockPartsCollectionMenu : MonoBehaviour {
 
 			coinsCollectedText.text = "" + prevCoinCollected;
 			diamondsCollectedText.text = "" + prevDiamondsCollected;
-			totalPartsCollectedText.text = prevTotalPartsCollected + "/" + 24;
+			totalPartsCollectedText.text = prevTotalPartsCollected + "/" + GameController.CLOCK_PARTS;
 
 			if ((coinsCollected - prevCoinCollected) < 30)
 				prevCoinCollected = coinsCollected;
@@ -192,8 +192,8 @@ public class ClockPartsCollectionMenu : MonoBehaviour {
 	/// <param name="totalCollectedParts">Total parts.</param>
 	public void SetTotalPartsCollected(int totalCollectedParts) {
 		totalPartsCollected = totalCollectedParts;
-		watch.fillAmount = (float)totalCollectedParts / 24f;
-		int parts = 24 - totalCollectedParts;
+		watch.fillAmount = (float)totalCollectedParts / GameController.CLOCK_PARTS;
+		int parts = GameController.CLOCK_PARTS - totalCollectedParts;
 		if (parts < 10)
 			missionNoticeText.text = "Just " + parts + " part(s) needed to\n build the time travel watch!!";
 		else if (parts < 15)

@@ -163,6 +163,6 @@ public class ClockPartsMenu : MonoBehaviour {
 		for (int index = 0; index < clockPartsCollectCount; index++) {
 			clockPartTicks [index].SetActive (true);
 		}
-		partsCountText.text = clockPartsCollectCount + "/24";
+		partsCountText.text = clockPartsCollectCount + "/" + GameController.CLOCK_PARTS;
 	}
 }

@@ -28,7 +28,7 @@ public class GameController : MonoBehaviour {
 	private const int MAX_COINS_PER_POWER_BOOSTER = 250;
 
 	private const float TIME_TRAVEL_START_TIME = 0.5f;
-	private const int CLOCK_PARTS = 24;
+	public const int CLOCK_PARTS = 24;
 
 	private const string HIGHSCORE_PLAYER_PREF = "highscore";
 	private const string PLAY_COUNT_PLAYER_PREF = "play_count";
@@ -239,10 +239,10 @@ public class GameController : MonoBehaviour {
 			long highScore = PlayerPrefs.GetInt(HIGHSCORE_PLAYER_PREF,0);
 			GoogleGPGS.Instance().SubmitScore(GoogleGPGSIds.leaderboard_highest_distance_in_m,highScore);
 
-			long totalDistanceText = PlayerPrefs.GetInt("TOTAL_DISTANCE_TRAVELLED_PLAYER_PREF",0);
+			long totalDistanceText = PlayerPrefs.GetInt(LeaderBoard.TOTAL_DISTANCE_TRAVELLED_PLAYER_PREF,0);
 			GoogleGPGS.Instance().SubmitScore(GoogleGPGSIds.leaderboard_total_distance_in_m,totalDistanceText);
 
-			long totalTimetext = PlayerPrefs.GetInt("TOTAL_TIME_TRAVELLED_PLAYER_PREF",0);
+			long totalTimetext = PlayerPrefs.GetInt(LeaderBoard.TOTAL_TIME_TRAVELLED_PLAYER_PREF,0);
 			GoogleGPGS.Instance().SubmitScore(GoogleGPGSIds.leaderboard_highest_time_for_time_travel_in_s,totalTimetext);
 		}
 
@@ -319,7 +319,7 @@ public class GameController : MonoBehaviour {
 			case 0:
 				break;
 			case 3:
-				hoverSpeed = 7f;
+				hoverSpeed = SUPER_FAST_HOVER_SPEED;
 				playerController.SetHoverBoardSkin(CharacterController.HoverBoardSkin.SuperFast);
 				break;
 			case 2: 
@@ -332,7 +332,7 @@ public class GameController : MonoBehaviour {
 			case 0:
 				break;
 			case 3:
-				gliderSpeed = 7f;
+				gliderSpeed = SUPER_FAST_GLIDER_SPEED;
 				playerController.SetGliderSkin(CharacterController.GliderSkin.SuperFast);
 				break;
 			case 2: 
@@ -436,19 +436,19 @@ public class GameController : MonoBehaviour {
 			int distance = (int)groundController.Distance;
 			if(distance > 1 && distance % SHOW_MESSAGE_PER_DISTANCE == 0){
 				topNotice.Show(distance + "m", true, 10f);
-				if (distance >= 10000 && PlayerPrefs.GetInt("CROSSED_10000_METERS",0)==0) {
+				if (distance >= 10000 && PlayerPrefs.GetInt(LeaderBoard.CROSSED_10000_METERS,0)==0) {
 					LeaderBoard.Crossed10000Meters();
-				} else if (distance >= 5000 && PlayerPrefs.GetInt("CROSSED_5000_METERS",0)==0) {
+				} else if (distance >= 5000 && PlayerPrefs.GetInt(LeaderBoard.CROSSED_5000_METERS,0)==0) {
 					LeaderBoard.Crossed5000Meters();
-				} else if (distance >= 4000 && PlayerPrefs.GetInt("CROSSED_4000_METERS",0)==0) {
+				} else if (distance >= 4000 && PlayerPrefs.GetInt(LeaderBoard.CROSSED_4000_METERS,0)==0) {
 					LeaderBoard.Crossed4000Meters();
-				} else if (distance >= 3000 && PlayerPrefs.GetInt("CROSSED_3000_METERS",0)==0) {
+				} else if (distance >= 3000 && PlayerPrefs.GetInt(LeaderBoard.CROSSED_3000_METERS,0)==0) {
 					LeaderBoard.Crossed3000Meters();
-				} else if (distance >= 2000 && PlayerPrefs.GetInt("CROSSED_2000_METERS",0)==0) {
+				} else if (distance >= 2000 && PlayerPrefs.GetInt(LeaderBoard.CROSSED_2000_METERS,0)==0) {
 					LeaderBoard.Crossed2000Meters();
-				} else if (distance >= 1000 && PlayerPrefs.GetInt("CROSSED_1000_METERS",0)==0) {
+				} else if (distance >= 1000 && PlayerPrefs.GetInt(LeaderBoard.CROSSED_1000_METERS,0)==0) {
 					LeaderBoard.Crossed1000Meters();
-				} else if (distance >= 500 && PlayerPrefs.GetInt("CROSSED_500_METERS",0)==0) {
+				} else if (distance >= 500 && PlayerPrefs.GetInt(LeaderBoard.CROSSED_500_METERS,0)==0) {
 					LeaderBoard.Crossed500Meters();
 				}
 			}
@@ -714,7 +714,7 @@ public class GameController : MonoBehaviour {
 		gamePlayUI.EnableUI(false);
 		missionComplete = true;
 		PlayerPrefs.SetInt(CLOCK_PARTS_COLLECTED_PLAYER_PREF, 1);
-		PlayerPrefs.SetInt("intro_played", 0);
+		PlayerPrefs.SetInt(Mission2.MISSION2_INTRO_PLAYED_PLAYER_PREF, 0);
 		PlayerPrefs.Save();
 		gamePlayUI.Flash();
 		Ground.EnableAllPowerUps(false);

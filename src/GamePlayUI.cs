@@ -142,7 +142,7 @@ public class GamePlayUI : MonoBehaviour {
 	void Start () {
 		callbacks = new Dictionary<GamePlayUIEvent, GamePlayUICallback> ();
 		uiAnimator = ui.GetComponent<Animator> ();
-		totalPartsCollectedText.text = "0/24";
+		totalPartsCollectedText.text = "0/" + GameController.CLOCK_PARTS;
 		initColor = healthBar.color;
 		sfxObj = GameObject.FindGameObjectWithTag ("sfx");
 	}
@@ -203,7 +203,7 @@ public class GamePlayUI : MonoBehaviour {
 	/// </summary>
 	/// <param name="progress">Progress.</param>
 	public void SetTimeTravelProgress(int progress) {
-		progress = Mathf.Clamp (progress, 0, 10);
+		progress = Mathf.Clamp (progress, 0, GameController.MAX_BATTERY_VALUE);
 		for (int index = 0; index < timeTravelProgressBars.Length; index++) {
 			if (index < progress) {
 				timeTravelProgressBars [index].SetActive (true);
@@ -230,7 +230,7 @@ public class GamePlayUI : MonoBehaviour {
 	/// </summary>
 	/// <param name="total">Total.</param>
 	public void SetTotalCollectedParts(int total) {
-		totalPartsCollectedText.text = total + "/24";
+		totalPartsCollectedText.text = total + "/" + GameController.CLOCK_PARTS;
 	}
 
 	/// <summary>

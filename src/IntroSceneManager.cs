@@ -508,7 +508,7 @@ public class IntroSceneManager : MonoBehaviour {
 		if (sfxObj) {
 			SFXManager.instance.PlayButton ();
 		}
-		Application.OpenURL ("market://details?id=com.valravel.athreyarun24");
+		Application.OpenURL (GameData.androidRatingURL);
 		PlayerPrefs.SetInt (GameData.PREFS_IS_RATED,1);
 		PanelRateUs.SetActive (false);
 		PanelHome.SetActive (true);

@@ -205,7 +205,7 @@ public class Mission2 : MissionController {
 		bool diamond = playerCollectibles.ContainsKey (Collectible.CollectibleType.Diamond) && playerCollectibles [Collectible.CollectibleType.Diamond] && supportedCollectibles.Contains(Collectible.CollectibleType.Diamond);
 
 		bool shield = playerCollectibles.ContainsKey (Collectible.CollectibleType.Shield) && playerCollectibles [Collectible.CollectibleType.Shield] && supportedCollectibles.Contains(Collectible.CollectibleType.Shield);
-		bool battery = playerCollectibles.ContainsKey (Collectible.CollectibleType.Battery) && playerCollectibles [Collectible.CollectibleType.Battery] && supportedCollectibles.Contains(Collectible.CollectibleType.Battery) && gameController.Battery<10;
+		bool battery = playerCollectibles.ContainsKey (Collectible.CollectibleType.Battery) && playerCollectibles [Collectible.CollectibleType.Battery] && supportedCollectibles.Contains(Collectible.CollectibleType.Battery) && gameController.Battery<GameController.MAX_BATTERY_VALUE;
 
 		Transform powerUps = ground.PowerUpsHolder;
 		int randomIndex = Random.Range(0, powerUps.childCount);

@@ -555,25 +555,25 @@ public class PlayerGroundMovementController : MonoBehaviour {
 	}
 	
 	void OnCollisionStay(Collision collision) {
-		if (collision.gameObject.tag == "Ground") {
+		if (collision.gameObject.tag == Ground.GROUND_TAG) {
 			onGround = true;
 		}
 	}
 
 	void OnCollisionExit(Collision collision) {
-		if (collision.gameObject.tag == "Ground") {
+		if (collision.gameObject.tag == Ground.GROUND_TAG) {
 			onGround = false;
 		}
 	}
 
 	void OnTriggerEnter(Collider collider) {
-		if (collider.gameObject.tag == "LaneBlock") {
+		if (collider.gameObject.tag == PlayerBounds.LAN_BLOCK_TAG) {
 			laneBlock = true;
 		}
 	}
 
 	void OnTriggerExit(Collider collider) {
-		if (collider.gameObject.tag == "LaneBlock") {
+		if (collider.gameObject.tag == PlayerBounds.LAN_BLOCK_TAG) {
 			laneBlock = false;
 		}
 	}
