@@ -124,10 +124,10 @@ public class ClockPartsCollectionMenu : MonoBehaviour {
 	/// <summary>
 	/// Notifies the event.
 	/// </summary>
-	/// <param name="gameOverMenuEvent">Game over menu event.</param>
+	/// <param name="clockPartsCollectionMenuEvent">Clock parts collection menu event.</param>
 	/// <param name="callback">Callback.</param>
-	public void NotifyEvent(ClockPartsCollectionMenuEvent gameOverMenuEvent, ClockPartsCollectionMenuCallback callback) {
-		callbacks.Add (gameOverMenuEvent, callback);
+	public void NotifyEvent(ClockPartsCollectionMenuEvent clockPartsCollectionMenuEvent, ClockPartsCollectionMenuCallback callback) {
+		callbacks.Add (clockPartsCollectionMenuEvent, callback);
 	}
 		
 	/// <summary>

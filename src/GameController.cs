@@ -239,11 +239,11 @@ public class GameController : MonoBehaviour {
 			long highScore = PlayerPrefs.GetInt(HIGHSCORE_PLAYER_PREF,0);
 			GoogleGPGS.Instance().SubmitScore(GoogleGPGSIds.leaderboard_highest_distance_in_m,highScore);
 
-			long totalDistanceText = PlayerPrefs.GetInt(LeaderBoard.TOTAL_DISTANCE_TRAVELLED_PLAYER_PREF,0);
-			GoogleGPGS.Instance().SubmitScore(GoogleGPGSIds.leaderboard_total_distance_in_m,totalDistanceText);
+			long totalDistance = PlayerPrefs.GetInt(LeaderBoard.TOTAL_DISTANCE_TRAVELLED_PLAYER_PREF,0);
+			GoogleGPGS.Instance().SubmitScore(GoogleGPGSIds.leaderboard_total_distance_in_m,totalDistance);
 
-			long totalTimetext = PlayerPrefs.GetInt(LeaderBoard.TOTAL_TIME_TRAVELLED_PLAYER_PREF,0);
-			GoogleGPGS.Instance().SubmitScore(GoogleGPGSIds.leaderboard_highest_time_for_time_travel_in_s,totalTimetext);
+			long totalTime = PlayerPrefs.GetInt(LeaderBoard.TOTAL_TIME_TRAVELLED_PLAYER_PREF,0);
+			GoogleGPGS.Instance().SubmitScore(GoogleGPGSIds.leaderboard_highest_time_for_time_travel_in_s,totalTime);
 		}
 
 		admObj = GameObject.FindGameObjectWithTag("adm");
@@ -1002,8 +1002,8 @@ public class GameController : MonoBehaviour {
 	}
 
 	public void PlayCoinCollectAnimation(GameObject particleObj) {
-		Vector3 playerTransform = playerController.transform.position + playerController.transform.up * 1.55f;
-		var particle = Instantiate(particleObj, playerTransform, Quaternion.identity) as GameObject;
+		Vector3 particlePosition = playerController.transform.position + playerController.transform.up * 1.55f;
+		var particle = Instantiate(particleObj, particlePosition, Quaternion.identity) as GameObject;
 		particle.GetComponent<ParticleSystem>().playbackSpeed = 10f;
 		particle.transform.SetParent(groundController.GetCurrentGround().transform);
 	}

@@ -151,10 +151,10 @@ public class GroundController : MonoBehaviour
         }
         curvedWorldController = GetComponent<CurvedWorld_Controller>();
         gameController = GameObject.FindGameObjectWithTag(GameController.TAG).GetComponent<GameController>();
-        EnvironmentController.Environment environment1 = EnvironmentController.Environment.Lab;
+        EnvironmentController.Environment startEnvironment = EnvironmentController.Environment.Lab;
         bool skipIntro = false;
-        gameController.GetEnvironmentProperties(ref environment1, ref difficultyLevel, ref skipIntro, ref startPos);
-        NextEnvironment = environment1;
+        gameController.GetEnvironmentProperties(ref startEnvironment, ref difficultyLevel, ref skipIntro, ref startPos);
+        NextEnvironment = startEnvironment;
 
         currentEnvironment = nextEnvironment;
         maxEnvironmentDistance = currentEnvironment.MaxDistance;
@@ -293,8 +293,7 @@ public class GroundController : MonoBehaviour
             }
             else
             {
-                Ground ground1 = currentEnvironment.GetGround();
-                PlaceGround(ground1);
+                PlaceGround(currentEnvironment.GetGround());
             }
         }
     }

@@ -58,7 +58,7 @@ public class Mission2 : MissionController {
 
 	void Start () 
 	{
-        mission2Intro = PlayerPrefs.GetInt(MISSION2_INTRO_PLAYED_PLAYER_PREF, 0) == 0 ? true : false;
+        mission2Intro = PlayerPrefs.GetInt(MISSION2_INTRO_PLAYED_PLAYER_PREF, 0) == 0;
         if (mission2Intro)
         {
             playerController.SetCharacter(CharacterController.Character.Mani);

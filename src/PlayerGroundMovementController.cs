@@ -166,24 +166,24 @@ public class PlayerGroundMovementController : MonoBehaviour {
 
 
 
-		Vector3 v = transform.position;
-		Vector3 f = v;
+		Vector3 currentPosition = transform.position;
+		Vector3 targetPosition = currentPosition;
 
 		switch (newLane) {
 		case PlayerBounds.Lane.Left:
-			f = playerBounds.LeftLane();
+			targetPosition = playerBounds.LeftLane();
 			break;
 		case PlayerBounds.Lane.Middle:
-			f = playerBounds.MiddleLane();
+			targetPosition = playerBounds.MiddleLane();
 			break;
 		case PlayerBounds.Lane.Right:
-			f = playerBounds.RightLane();
+			targetPosition = playerBounds.RightLane();
 			break;
 		}
 
-		transform.position = new Vector3(Mathf.Lerp(v.x, f.x, Time.smoothDeltaTime * LANE_SHIFT_SPEED), v.y, v.z);
+		transform.position = new Vector3(Mathf.Lerp(currentPosition.x, targetPosition.x, Time.smoothDeltaTime * LANE_SHIFT_SPEED), currentPosition.y, currentPosition.z);
 
-		if (Mathf.Abs (transform.position.x - f.x) < 0.1f) {
+		if (Mathf.Abs (transform.position.x - targetPosition.x) < 0.1f) {
 			currentLane = newLane;
 			if (laneSwitchPending) {
 				laneSwitchPending = false;
@@ -201,8 +201,7 @@ public class PlayerGroundMovementController : MonoBehaviour {
 				jump = false;
 				jumped = true;
 			} else {
-				Vector3 jumpPos2 = new Vector3(jumpPos.x, transform.position.y, jumpPos.z);
-				float groundJumpDiff = groundJumpHeight - jumpPos2.y;
+				float groundJumpDiff = groundJumpHeight - transform.position.y;
 				if (groundJumpDiff < 0.2f) {
 					jump = false;
 					jumped = true;
@@ -237,8 +236,7 @@ public class PlayerGroundMovementController : MonoBehaviour {
 				}
 			}
 			else {
-				Vector3 jumpPos2 = new Vector3(jumpPos.x, transform.position.y, jumpPos.z);
-				float groundJumpDiff = jumpPos2.y - groundPosY;
+				float groundJumpDiff = transform.position.y - groundPosY;
 				float retardationFactor = 0.25f;
 
 				//Increased factor for retardation of fall if player slides during jump.

@@ -112,12 +112,12 @@ public class UIController : MonoBehaviour
 
 		Vector2 swipe = endV2 - startV2;	//滑動量
 
-		Vector2 vUp = new Vector2 (1f, 0f);	//右方向向量
+		Vector2 vRight = new Vector2 (1f, 0f);	//右方向向量
 		Vector2 n = swipe.normalized;	//滑動 正規化
 
 		// Angle from the +x axis, always 0 to 180 whatever the sign of y. 0 to 50 turns right, 130
 		// to 180 turns left.
-		float angle = Vector2.Angle (vUp, n);	//計算右方向向量和滑動方向夾角
+		float angle = Vector2.Angle (vRight, n);	//計算右方向向量和滑動方向夾角
 
 		if (swipe.y < 0) {
 			if (swipe.x < 0f && angle > (180f - MAX_SWIPE_TURN_ANGLE)) {
