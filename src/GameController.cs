@@ -373,8 +373,8 @@ public class GameController : MonoBehaviour {
 		SetGameState(GameState.GameStarted);
 	}
 
-	public void GetEnvironmentProperties(ref EnvironmentController.Environment environment, ref EnvironmentController.DifficultyLevel difficultyLevel, ref bool initantiateInitGround, ref Vector3 startPos) {
-		missionController.GetEnvironmentProperties(ref environment, ref difficultyLevel, ref initantiateInitGround, ref startPos);
+	public void GetEnvironmentProperties(ref EnvironmentController.Environment environment, ref EnvironmentController.DifficultyLevel difficultyLevel, ref bool instantiateInitGround, ref Vector3 startPos) {
+		missionController.GetEnvironmentProperties(ref environment, ref difficultyLevel, ref instantiateInitGround, ref startPos);
 	}
 
 	private void Update() {

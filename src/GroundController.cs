@@ -152,8 +152,8 @@ public class GroundController : MonoBehaviour
         curvedWorldController = GetComponent<CurvedWorld_Controller>();
         gameController = GameObject.FindGameObjectWithTag(GameController.TAG).GetComponent<GameController>();
         EnvironmentController.Environment startEnvironment = EnvironmentController.Environment.Lab;
-        bool skipIntro = false;
-        gameController.GetEnvironmentProperties(ref startEnvironment, ref difficultyLevel, ref skipIntro, ref startPos);
+        bool instantiateInitGround = false;
+        gameController.GetEnvironmentProperties(ref startEnvironment, ref difficultyLevel, ref instantiateInitGround, ref startPos);
         NextEnvironment = startEnvironment;
 
         currentEnvironment = nextEnvironment;
@@ -161,7 +161,7 @@ public class GroundController : MonoBehaviour
         for (int i = 0; i < activeGrounds; i++)
         {
             Ground ground = null;
-            if (skipIntro && i == 0)
+            if (instantiateInitGround && i == 0)
             {
                 if (initGround != null)
                 {

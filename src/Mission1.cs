@@ -101,11 +101,11 @@ public class Mission1 : MissionController {
         return levelLoadImage;
 	}
 
-	public override void GetEnvironmentProperties(ref EnvironmentController.Environment environment, ref EnvironmentController.DifficultyLevel difficultyLevel, ref bool initantiateInitGround, ref Vector3 startPos)
+	public override void GetEnvironmentProperties(ref EnvironmentController.Environment environment, ref EnvironmentController.DifficultyLevel difficultyLevel, ref bool instantiateInitGround, ref Vector3 startPos)
 	{
 		environment = playerController.GetNextEnvironment();
 		difficultyLevel = EnvironmentController.DifficultyLevel.Easy;
-		initantiateInitGround = true;
+		instantiateInitGround = true;
 	}
 
 	void Update()

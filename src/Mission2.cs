@@ -115,11 +115,11 @@ public class Mission2 : MissionController {
 		return levelLoadImage;
 	}
 
-	public override void GetEnvironmentProperties(ref EnvironmentController.Environment environment, ref EnvironmentController.DifficultyLevel difficultyLevel, ref bool initantiateInitGround, ref Vector3 startPos)
+	public override void GetEnvironmentProperties(ref EnvironmentController.Environment environment, ref EnvironmentController.DifficultyLevel difficultyLevel, ref bool instantiateInitGround, ref Vector3 startPos)
 	{
 		environment = playerController.GetNextEnvironment();
 		difficultyLevel = EnvironmentController.DifficultyLevel.Easy;
-		initantiateInitGround = mission2Intro;
+		instantiateInitGround = mission2Intro;
 	}
 
 	void Update()

@@ -28,7 +28,7 @@ public abstract class MissionController : MonoBehaviour {
     
     public abstract Sprite GetLevelLoaderImage();
     public abstract PlayerController GetPlayerController();
-	public abstract void GetEnvironmentProperties(ref EnvironmentController.Environment environment, ref EnvironmentController.DifficultyLevel difficultyLevel,  ref bool initantiateInitGround, ref Vector3 startPos);
+	public abstract void GetEnvironmentProperties(ref EnvironmentController.Environment environment, ref EnvironmentController.DifficultyLevel difficultyLevel,  ref bool instantiateInitGround, ref Vector3 startPos);
 	public abstract EnvironmentController.Environment EnvironmentDistanceReached(EnvironmentController.Environment oldEnvironment);
 	public virtual void PlayerTravelTime(bool active)
     {
