@@ -19,14 +19,14 @@ public class PlayerNotice : MonoBehaviour {
 		if (show && !shown) {
 			shown = true;
 			animator.CrossFade(NOTICE_SHOW, 0f);
-			Invoke("HideBottomNotice", showTime);
+			Invoke("HideNotice", showTime);
 		} else if (!show && shown) {
-			CancelInvoke("HideBottomNotice");
-			HideBottomNotice();
+			CancelInvoke("HideNotice");
+			HideNotice();
 		}
 	}
 
-	private void HideBottomNotice() {
+	private void HideNotice() {
 		animator.CrossFade(NOTICE_HIDE, 0f);
 		shown = false;
 	}
