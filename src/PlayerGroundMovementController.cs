@@ -71,7 +71,6 @@ public class PlayerGroundMovementController : MonoBehaviour {
 	private bool onGround;
 	private Rigidbody rigidbody;
 
-	private Vector3 jumpPos = Vector3.zero;
 	private float groundJumpHeight;
 	private float slideEndTime;
 	private bool playerNearTurnPoint;
@@ -301,7 +300,6 @@ public class PlayerGroundMovementController : MonoBehaviour {
 			slide = false;
 		}
 
-		jumpPos = transform.position;
 		jump = true;
 		jumped = false;
 		rigidbody.velocity = Vector3.zero;
